@@ -1,0 +1,6 @@
+namespace Wellezo.Payments.IAP.Impl
+{
+	internal class RetryHelper 
+	{
+	}
+}
