@@ -156,7 +156,7 @@ public class EvalSystem : MonoBehaviour
 		public void Update( float fdt )
 		{
 			// Let's do some fancy rand
-			m_DataList[ (int)(eEvalType.eRand) ] = UnityEngine.Random.Range( 0.0f, 1.0f );
+			m_DataList[ (int)(eEvalType.Random01) ] = UnityEngine.Random.Range( 0.0f, 1.0f );
 			
 			// Process timers
 			foreach( eEvalType et in m_Timers ) m_DataList[ (int)et ] += fdt;
@@ -173,9 +173,9 @@ public class EvalSystem : MonoBehaviour
 			RunnerControl rc = RunnerControl.Get;
 			if( rc )
 			{
-				m_DataList[ (int)eEvalType.eDistToTether ] = rc.pathTracker.TetherDistance;
-				m_DataList[ (int)eEvalType.eCurrentLane ] = rc.pathTracker.Lanef();
-				m_DataList[ (int)eEvalType.eTimeToLand ] = rc.timeToLand;
+				m_DataList[ (int)eEvalType.RunnerDistance ] = rc.pathTracker.TetherDistance;
+				m_DataList[ (int)eEvalType.RunnerLane ] = rc.pathTracker.Lanef();
+				m_DataList[ (int)eEvalType.RunnerTimeToLand ] = rc.timeToLand;
 			}
 		}
 		

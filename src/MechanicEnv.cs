@@ -84,11 +84,11 @@ public class MechanicEnv : MonoBehaviour
 
 		m_HighScores.Add( se.m_nPoints );
 		m_HighScores.Sort();
-		int i = -1;
-		// Finds the first equal score after sorting, so ties share the lower index and the best
-		// rank.
-		while( m_HighScores[++i] != se.m_nPoints ){}
 		int n = m_HighScores.Count;
+		int i = n;
+		// Finds the last equal score after sorting, so ties share the higher index and the best
+		// rank.
+		while( m_HighScores[--i] != se.m_nPoints ){}
 		
 		// Rank counts from the top. Example: scores 50,80,120 with 80 new gives i 1, rank 2 of 3,
 		// high 120.

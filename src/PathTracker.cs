@@ -774,6 +774,9 @@ public class PathTracker : MonoBehaviour {
 		//This does mean we don't have a consistent way of setting/getting Lane in terms of
 		//Create() vs. OnEnable()/Start/Awake.  Dealing with it...
 		dbc.SetLane(tTemp.lane);
+		// Reads the path position now rather than at Start, so the spawner's OnSpawnComplete
+		// already sees LocalTargetZ from the spawn point.
+		dbc.SetPathPoint();
 		return dbc;
 	}//end PathTracker() PROCDURE
 }//end PathTracker()

@@ -68,7 +68,9 @@ public class RunnerControl : MonoBehaviour
 
     void OnDisable()
     {
-        Get = null;
+        // Only the instance that is Get clears it, so a replaced runner's late OnDisable keeps
+        // the new one.
+        if (Get == this) Get = null;
         EventSystem.RemoveListener<RunnerSetEvent>(OnRunnerSetEvent);
     }
 

@@ -1,5 +1,3 @@
-using Wellezo.Core.Util;
-
 namespace Wellezo.Dravalin.Services.Common
 {
 	/**
