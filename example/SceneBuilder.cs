@@ -114,7 +114,7 @@ public class SceneBuilder
 		Spawner( s.m_FirstSection, "Blockers", goBlocker, Entry( -2f, 20f, 0f, 0 ) );
 		Spawner( s.m_FirstSection, "Receivers", s.m_Receiver, Entry( 4f, 12f, 0f, 0 ) );
 		Spawner( s.m_FirstSection, "Helpers", goHelper, Entry( -4f, 25f, 8f, 0 ) );
-		Spawner( s.m_FirstSection, "Bonus", goBonus, Entry( 0f, 15f, 0f, 0 ) );
+		Spawner( s.m_FirstSection, "Bonus", goBonus, Entry( 0f, 20f, 0f, 0 ) );
 		// A wall across all five lanes: the first entry and its three fills, then the last entry.
 		Spawner( s.m_ForkSection, "Wall", goDefender, Entry( -4f, 5f, 10f, 3 ), Entry( 4f, 5f, 10f, 0 ) );
 		return s;

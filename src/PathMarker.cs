@@ -92,6 +92,8 @@ public class PathMarker : MonoBehaviour {
 	public static void BuildTree(Segment segPrev, PathMarker pm0, Section s) {
 		//INLINE: _PathMarker.SetSection()
 		pm0.SetSection(s);
+		// A marker of a reused section drops the segments of its last build; Awake ran only once.
+		pm0.segments = new List<Segment>(pm0.m_Next.Count);
 		foreach(var pmThis in pm0.m_Next){
 			if(pmThis == null)
 				continue;

@@ -187,12 +187,12 @@ public class JobTests
 	public void BonusTriggerPaysOnce()
 	{
 		Game.Load();
-		Game.RunTo( 14f );
+		Game.RunTo( 19.5f );
 		Assert.Equal( 0, Game.Count( "BONUS" ) );
-		Game.RunTo( 30f );
-		Assert.Equal( 1, Game.Count( "BONUS! +500\n" ) );
+		Game.RunTo( 40f );
+		Assert.Contains( "Score: 100\n[audio] bonus\nScore: 600\nBONUS! +500\nScore: 700\n", Game.Shown );
+		Assert.Equal( 1, Game.Count( "BONUS" ) );
 		Assert.Equal( 1, Game.Count( "[audio] bonus" ) );
-		Assert.Contains( "Score: 500\n", Game.Shown );
 	}
 
 	[Fact]

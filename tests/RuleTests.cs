@@ -127,6 +127,23 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void RoundAfterTheFirstSectionWasPassedBuildsItsPathAfresh()
+	{
+		Game.Load();
+		Game.RunTo( 100f );
+		Vector3 vRunner = Game.Runner.transform.position;
+		ContactPoint[] contacts = { new ContactPoint( vRunner + Vector3.up, new Vector3( 0f, 0f, -1f ) ) };
+		Game.Runner.SendMessage( "OnCollisionEnter", new Collision( new Vector3( 0f, 0f, -10f ), contacts ) );
+		Game.Run( 4.1f );
+		Assert.EndsWith( "Ready!\n", Game.Shown );
+
+		Game.RunTo( 46f );
+		Section section = Game.Runner.tether.subSegment.segmentParent.pm0.parentSection;
+		Assert.Equal( "SectionB", section.name );
+		Assert.Equal( 5, section.transform.Find( "Wall" ).childCount );
+	}
+
+	[Fact]
 	public void SnuidsAreEqualByTheirText()
 	{
 		Assert.True( new Snuid( "a1" ) == new Snuid( "a1" ) );

@@ -10,7 +10,7 @@ namespace Wellezo.ZAP.Unity
 	/// </summary>
 	internal class NativeMessageReceiver : MonoBehaviour
 	{
-		private void OnAwake ()
+		private void Awake ()
 		{
 			// Keeps this receiver alive across scene loads so callbacks still find it after the
 			// scene changes.
