@@ -144,6 +144,26 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void MotionHelpersSolveArriveAndCurve()
+	{
+		Assert.Equal( new[] { 2f, 1f }, AIUtils.SolveQuadratic( 1f, -3f, 2f ) );
+		Assert.Empty( AIUtils.SolveQuadratic( 1f, 0f, 1f ) );
+		Assert.Equal( new[] { 2f }, AIUtils.SolveQuadratic( 0f, 2f, -4f ) );
+
+		// Full speed far from the target, braking near it, never past the limit.
+		Assert.Equal( 8f, AIUtils.CalcAcc( 100f, 0f, 8f, 4f, 0.02f ) );
+		Assert.Equal( -8f, AIUtils.CalcAcc( 0.5f, 4f, 8f, 4f, 0.02f ) );
+		Assert.Equal( -8f, AIUtils.CalcAcc( -100f, 0f, 8f, 4f, 0.02f ) );
+		// Up to 4 a second in half a second, then a unit at that speed.
+		Assert.InRange( AIUtils.CalcTime( 4f, 0f, 8f, 4f, 2f ), 0.72f, 0.8f );
+		Assert.Equal( float.MaxValue, AIUtils.CalcTime( 4f, 0f, 0f, 4f, 2f ) );
+
+		Vector3[] spline = { Vector3.zero, Vector3.forward * 2f, Vector3.right, Vector3.forward };
+		Assert.Equal( Vector3.right.ToString(), AIUtils.Spline( 1f, spline ).ToString() );
+		Assert.Equal( new Vector3( 0.5f, 0f, 0.125f ).ToString(), AIUtils.Spline( 0.5f, spline ).ToString() );
+	}
+
+	[Fact]
 	public void SnuidsAreEqualByTheirText()
 	{
 		Assert.True( new Snuid( "a1" ) == new Snuid( "a1" ) );
