@@ -12,8 +12,6 @@ public class SceneBuilder
 	public Section m_FirstSection;
 	public Section m_ForkSection;	// prefab
 	public Section m_StraightSection;	// prefab
-	public GameObject m_Runner;	// prefab
-	public GameObject m_Receiver;	// prefab
 
 	public static SceneBuilder Build()
 	{
@@ -40,12 +38,12 @@ public class SceneBuilder
 		mb.m_Settings.m_RollTime = 0.6f;
 		mb.m_Settings.m_EnvLayerMask = 1;
 
-		s.m_Runner = Player( "Runner", tPrefabs, new Vector3( 20f, 10f, 4f ), new Vector3( 6f, 4f, 8f ) );
-		Transform tRoot = Make( "root", s.m_Runner.transform, new Vector3( 0f, 1f, 0f ) ).transform;
+		GameObject goRunner = Player( "Runner", tPrefabs, new Vector3( 20f, 10f, 4f ), new Vector3( 6f, 4f, 8f ) );
+		Transform tRoot = Make( "root", goRunner.transform, new Vector3( 0f, 1f, 0f ) ).transform;
 		Transform tLeftFoot = Make( "L_foot", tRoot, new Vector3( -0.15f, -0.95f, 0f ) ).transform;
 		Make( "R_foot", tRoot, new Vector3( 0.15f, -0.95f, 0f ) );
-		Collider( s.m_Runner, tRoot, tLeftFoot );
-		Transform tShadow = Make( "Shadow", s.m_Runner.transform, Vector3.zero ).transform;
+		Collider( goRunner, tRoot, tLeftFoot );
+		Transform tShadow = Make( "Shadow", goRunner.transform, Vector3.zero ).transform;
 		tShadow.gameObject.AddComponent<RunnerShadow>();
 		Make( "MainShadow", tShadow, new Vector3( 0f, 0.02f, 0f ) );
 		Make( "LeftFootShadow", tShadow, new Vector3( -0.15f, 0.02f, 0f ) );
@@ -62,9 +60,9 @@ public class SceneBuilder
 		GameObject goBlocker = Make( "Blocker", tPrefabs, Vector3.zero );
 		goBlocker.AddComponent<Blocker>();
 		Tracker( goBlocker, new Vector3( 6f, 6f, 6f ), new Vector3( 2f, 2f, 3f ) );
-		s.m_Receiver = Player( "Receiver", tPrefabs, new Vector3( 8f, 8f, 8f ), new Vector3( 4f, 4f, 6f ) );
-		s.m_Receiver.AddComponent<Receiver>();
-		Collider( s.m_Receiver, Make( "Head", s.m_Receiver.transform, Vector3.up ).transform, s.m_Receiver.transform );
+		GameObject goReceiver = Player( "Receiver", tPrefabs, new Vector3( 8f, 8f, 8f ), new Vector3( 4f, 4f, 6f ) );
+		goReceiver.AddComponent<Receiver>();
+		Collider( goReceiver, Make( "Head", goReceiver.transform, Vector3.up ).transform, goReceiver.transform );
 
 		GameObject goFan = Make( "Fan", tPrefabs, Vector3.zero );
 		goFan.AddComponent<Animator>();
@@ -87,7 +85,7 @@ public class SceneBuilder
 		env.m_SectionContainer = Make( "Sections", goEnv.transform, Vector3.zero ).transform;
 		env.m_EnvSectionContainer = Make( "EnvSections", goEnv.transform, Vector3.zero ).transform;
 		env.m_MechanicBase = mb.gameObject;
-		env.m_Runner = s.m_Runner;
+		env.m_Runner = goRunner;
 		env.m_Football = goFootball;
 		env.m_Defender = goDefender;
 		env.m_Blocker = goBlocker;
@@ -112,7 +110,7 @@ public class SceneBuilder
 
 		Spawner( s.m_FirstSection, "Defenders", goDefender, Entry( 0f, 30f, 10f, 0 ) );
 		Spawner( s.m_FirstSection, "Blockers", goBlocker, Entry( -2f, 20f, 0f, 0 ) );
-		Spawner( s.m_FirstSection, "Receivers", s.m_Receiver, Entry( 4f, 12f, 0f, 0 ) );
+		Spawner( s.m_FirstSection, "Receivers", goReceiver, Entry( 4f, 12f, 0f, 0 ) );
 		Spawner( s.m_FirstSection, "Helpers", goHelper, Entry( -4f, 25f, 8f, 0 ) );
 		Spawner( s.m_FirstSection, "Bonus", goBonus, Entry( 0f, 20f, 0f, 0 ) );
 		// A wall across all five lanes: the first entry and its three fills, then the last entry.

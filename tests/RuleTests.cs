@@ -45,6 +45,8 @@ public class RuleTests
 		s.m_ForkSection.m_SectionNexts.Add( new SectionNext { m_ExitID = "R", m_Section = s.m_FirstSection } );
 		Assert.True( s.m_ForkSection.PickNextSection( "L" ) == s.m_StraightSection );
 		Assert.True( s.m_ForkSection.PickNextSection( "R" ) == s.m_FirstSection );
+		Section other = s.m_ForkSection.PickNextSection( "none" );
+		Assert.True( other == s.m_StraightSection || other == s.m_FirstSection );
 
 		Game.Load( s );
 		Section fork = null;
