@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.transform; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		public string tag { get { return m_GameObject.tag; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
