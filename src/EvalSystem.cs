@@ -134,9 +134,7 @@ public class EvalSystem : MonoBehaviour
 
 		public void Reset()
 		{
-			m_DataList.ForEach( delegate(float a) {
-				a = 0.0f;
-			} );
+			for( int i=0; i<m_DataList.Count; i++ ) m_DataList[i] = 0.0f;
 			
 			// A large step pushes every timer well past zero so no gesture counts as recent at
 			// start.

@@ -427,9 +427,8 @@ public class PathTracker : MonoBehaviour {
 			// Tether only moves by the z step; x and y are summed in Pos.
 			tether.Move(vDistance.z);
 			Pos = new Vector3(Pos.x + vDistance.x, Pos.y + vDistance.y, tether.distance);
-			// Only this step's x and y change are applied as offsets at the new tether point, not
-			// the total Pos.
-			transform.position = tether.TetherToWorld((Vector2)vDistance);
+			// The summed x and y of Pos are the offsets at the new tether point.
+			transform.position = tether.TetherToWorld((Vector2)Pos);
 			transform.rotation = Quaternion.RotateTowards(
 				transform.rotation, TetherRot * m_State.m_qLocalRot,
 				m_State.m_PathAlignStrength * fdt

@@ -252,6 +252,7 @@ public class RunnerControl : MonoBehaviour
             Vector3 normal = transform.InverseTransformDirection(cntPt.normal);
             if (normal.z * fRelVZ <= 3f) continue;
             TackleStart(fRelVZ);
+            break;
         }
     }
 }

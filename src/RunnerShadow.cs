@@ -21,7 +21,7 @@ public class RunnerShadow : MonoBehaviour
     {
     }
 
-    void Start()
+    void OnEnable()
     {
         EnableShadowsDelayed();
     }
@@ -90,7 +90,7 @@ public class RunnerShadow : MonoBehaviour
     // This function updates the shadows' positions and heights
     void Update()
     {
-        // Skipped until Start has measured the offsets, and after disable clears the references.
+        // Skipped until OnEnable has measured the offsets, and after disable clears the references.
         if (!m_bIsReady)
             return;
 

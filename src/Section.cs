@@ -139,8 +139,7 @@ public class Section : MonoBehaviour
     {
         if (m_ActiveSections != null)
         {
-            // ForceDestroySection removes the entry from the set. A section never given a
-            // destruction distance is not removed and this loop would not end.
+            // ForceDestroySection removes the entry from the set.
             while (m_ActiveSections.Count > 0)
             {
                 m_ActiveSections.First().ForceDestroySection();
@@ -270,11 +269,14 @@ public class Section : MonoBehaviour
 
     public void ForceDestroySection()
     {
-        // Zero means no destruction callback is registered. It is cleared to 0 after destruction
-        // so a second call does nothing.
+        // Zero means no destruction callback is registered, as for the last section. The env is
+        // cleared after destruction so a second call does nothing.
         if (m_fSectionDestructionDist > 0)
         {
             MechanicBase.Get.RemovePathPointCallback(m_fSectionDestructionDist);
+        }
+        if (m_goEnvSection != null)
+        {
             DestroySection();
         }
     }

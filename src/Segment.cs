@@ -36,8 +36,8 @@ public class Segment {
 			var vNext = AIUtils.Spline(fT + 0.01f, arrSpline);
 			var qNew = Quaternion.Slerp(qA, qB, fT);
 			// Bends the slerped rotation so its forward axis follows the spline direction, sampled
-			// 0.01 ahead of t.
-			qNew *= Quaternion.FromToRotation(qNew* Vector3.forward, (vNext - vNew).normalized);
+			// 0.01 ahead of t. The bend is in world space, so it goes on the left.
+			qNew = Quaternion.FromToRotation(qNew* Vector3.forward, (vNext - vNew).normalized) * qNew;
 
 			subsegPrev = AddSub(subsegPrev, vOld, vNew, qOld, qNew);
 

@@ -35,6 +35,15 @@ public class JobTests
 		Assert.True( Game.Runner.tether.subSegment.segmentParent.pm0.parentSection != s.m_FirstSection );
 		Vector3 vBehind = Game.Runner.transform.position - s.m_Camera.transform.position;
 		Assert.InRange( vBehind.z, 2f, 8f );
+
+		// A banked bend: each rotation along it faces the way the path goes.
+		PathMarker pmFrom = new GameObject( "From" ).AddComponent<PathMarker>();
+		PathMarker pmTo = new GameObject( "To" ).AddComponent<PathMarker>();
+		pmTo.transform.position = new Vector3( 20f, 0f, 20f );
+		pmTo.transform.rotation = Quaternion.Euler( new Vector3( 0f, 90f, 45f ) );
+		List<SubSegment> subs = new Segment( null, pmFrom, pmTo ).m_SubSegments;
+		for( int i = 0; i + 1 < subs.Count; i++ )
+			Assert.InRange( Vector3.Dot( subs[i].rot1 * Vector3.forward, ( subs[i].ray.direction + subs[i + 1].ray.direction ).normalized ), 0.9998f, 1.0001f );
 	}
 
 	[Fact]
@@ -69,6 +78,10 @@ public class JobTests
 		Assert.Equal( "SectionC", next.name );
 		Assert.Equal( new Vector3( -6f, 0f, 80f ).ToString(), next.transform.position.ToString() );
 		Assert.False( s.m_FirstSection.gameObject.activeSelf );
+
+		// All sections go, the last one too, which has no destruction distance yet.
+		Assert.True( System.Threading.Tasks.Task.Run( Section.DestroyAll ).Wait( 5000 ) );
+		Assert.Empty( Object.FindObjectsOfType( typeof( Section ) ) );
 	}
 
 	[Fact]
@@ -155,6 +168,8 @@ public class JobTests
 		Assert.True( fan.GetBool( "cheer" ) );
 		Game.Run( 0.5f );
 		Assert.Equal( 0f, helper.StopAcc );
+		// It keeps the side of the path it was spawned on.
+		Assert.Equal( -4f, helper.tether.InverseTransformPos( helper.transform.position ).x, 2 );
 		Assert.InRange( fan.GetFloat( "TimeToIntercept" ), 1.5f, 30f );
 
 		Game.Run( 2f );
@@ -181,6 +196,12 @@ public class JobTests
 		Assert.EndsWith( "[audio] whistle\nScore: 0\nReady!\n", Game.Shown );
 		Assert.True( runner == null );
 		Assert.True( MechanicBase.Get.Runner );
+
+		// One hit that touches in two places tackles once.
+		Vector3 vRunner = MechanicBase.Get.Runner.transform.position;
+		ContactPoint[] contacts = { new ContactPoint( vRunner + Vector3.up, -Vector3.forward ), new ContactPoint( vRunner + Vector3.up * 1.5f, -Vector3.forward ) };
+		MechanicBase.Get.Runner.SendMessage( "OnCollisionEnter", new Collision( new Vector3( 0f, 0f, -10f ), contacts ) );
+		Assert.Equal( 2, Game.Count( "[audio] tackle" ) );
 	}
 
 	[Fact]
@@ -248,6 +269,15 @@ public class JobTests
 		Vector3 vTop = runner.TransformPoint( new Vector3( 0f, 1.8f, 0f ) );
 		Assert.Equal( Vector3.Distance( vTop, leftFoot.position ), collider.GetComponent<CapsuleCollider>().height, 3 );
 		Assert.Equal( ( ( vTop + leftFoot.position ) * 0.5f ).ToString(), collider.position.ToString() );
+
+		// Turned off and on again, as a reused runner is, the shadows still follow.
+		GameObject goShadow = runner.Find( "Shadow" ).gameObject;
+		goShadow.SetActive( false );
+		goShadow.SetActive( true );
+		leftFoot.localPosition += new Vector3( 0f, 0f, 0.3f );
+		Game.Run( 0.1f );
+		vFromFoot = runner.InverseTransformPoint( shadow.position ) - runner.InverseTransformPoint( leftFoot.position );
+		Assert.Equal( new Vector3( 0f, -0.03f, 0f ).ToString(), vFromFoot.ToString() );
 	}
 
 	[Fact]
