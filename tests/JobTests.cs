@@ -80,7 +80,9 @@ public class JobTests
 		Assert.False( s.m_FirstSection.gameObject.activeSelf );
 
 		// All sections go, the last one too, which has no destruction distance yet.
-		Assert.True( System.Threading.Tasks.Task.Run( Section.DestroyAll ).Wait( 5000 ) );
+		System.Threading.Thread destroy = new System.Threading.Thread( Section.DestroyAll ) { IsBackground = true };
+		destroy.Start();
+		Assert.True( destroy.Join( 5000 ) );
 		Assert.Empty( Object.FindObjectsOfType( typeof( Section ) ) );
 	}
 
