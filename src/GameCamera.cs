@@ -49,7 +49,7 @@ public class GameCamera : MonoBehaviour
 				m_RunnerControl = m_PathTracker.GetComponent< RunnerControl >();
 				// Smoothing of zero takes the current ground offset outright, so the camera does
 				// not ease in from a stale value.
-				RunnerGrounNormalSmooth( 0.0f );
+				RunnerGroundNormalSmooth( 0.0f );
 				ChangeCamera( LURunner );
 				break;
 			case "Ball":
@@ -82,7 +82,7 @@ public class GameCamera : MonoBehaviour
 	{
 		// Keeps 93 percent of the previous offset each step, so ground height changes reach the
 		// camera gradually.
-		RunnerGrounNormalSmooth( 0.93f );
+		RunnerGroundNormalSmooth( 0.93f );
 		
 		// Tether stuff
 		Vector3 vTetherPos = m_PathTracker.TetherPos;
@@ -105,7 +105,7 @@ public class GameCamera : MonoBehaviour
 			Quaternion.LookRotation( vTo - vFrom, vTetherUp ), transform.rotation, m_Smoothing );
 	}
 	
-	private void RunnerGrounNormalSmooth( float fSmooth )
+	private void RunnerGroundNormalSmooth( float fSmooth )
 	{
 		// Offset of the ground point from the tether along the ground normal.
 		float fGroundNormalAdj = Vector3.Dot( m_RunnerControl.GroundNormal, m_RunnerControl.GroundPos - m_PathTracker.TetherPos );

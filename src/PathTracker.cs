@@ -566,7 +566,7 @@ public class PathTracker : MonoBehaviour {
 	public void IncLane(int nLaneChange, bool bQuantized = true, bool bLimited = true){
 		var vNew = TargetX + LaneSize() * nLaneChange;					//where are we now, on entry?
 		if(bQuantized)
-			vNew = tether.QuatizeToLaneX(vNew);
+			vNew = tether.QuantizeToLaneX(vNew);
 
 		//this quantizes twice (!) during lane shift, but that's cool...haha ^_^
 		if(bLimited)		vNew = Mathf.Clamp(vNew, tether.LaneToX(MechanicBase.MinLane), tether.LaneToX(MechanicBase.MaxLane));

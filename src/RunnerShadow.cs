@@ -32,23 +32,23 @@ public class RunnerShadow : MonoBehaviour
         m_pLeftFootShadow = transform.Find("LeftFootShadow");
         m_pRightFootShadow = transform.Find("RightFootShadow");
 
-        Transform pCharacterTransfom = transform.parent;
+        Transform pCharacterTransform = transform.parent;
 
-        m_pLeftFootBone = FindChild(pCharacterTransfom, "L_foot");
-        m_pRightFootBone = FindChild(pCharacterTransfom, "R_foot");
-        m_pRootBone = FindChild(pCharacterTransfom, "root");
+        m_pLeftFootBone = FindChild(pCharacterTransform, "L_foot");
+        m_pRightFootBone = FindChild(pCharacterTransform, "R_foot");
+        m_pRootBone = FindChild(pCharacterTransform, "root");
 
         // Offsets are measured once in the character's local space, from root and foot bones to
         // their shadows, so Update can rebuild them each frame.
-        Vector3 tLoc = pCharacterTransfom.worldToLocalMatrix * m_pMainShadow.position;
+        Vector3 tLoc = pCharacterTransform.worldToLocalMatrix * m_pMainShadow.position;
         // Shadow offset referenced from root bone, having issues when they are on different frames
-        Vector3 tLoc2 = pCharacterTransfom.worldToLocalMatrix * m_pRootBone.position;
+        Vector3 tLoc2 = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
 
-        Vector3 tLoc0 = pCharacterTransfom.worldToLocalMatrix * m_pLeftFootShadow.position;
-        Vector3 tLoc1 = pCharacterTransfom.worldToLocalMatrix * m_pLeftFootBone.position;
+        Vector3 tLoc0 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootShadow.position;
+        Vector3 tLoc1 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
 
-        Vector3 tLoc3 = pCharacterTransfom.worldToLocalMatrix * m_pRightFootShadow.position;
-        Vector3 tLoc4 = pCharacterTransfom.worldToLocalMatrix * m_pRightFootBone.position;
+        Vector3 tLoc3 = pCharacterTransform.worldToLocalMatrix * m_pRightFootShadow.position;
+        Vector3 tLoc4 = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
 
         m_fMainShadowOffset = tLoc - tLoc2;
         m_fRightShadowOffset = tLoc3 - tLoc4;
@@ -95,10 +95,10 @@ public class RunnerShadow : MonoBehaviour
             return;
 
         // Update transform locations into character's local space, so movement of the parent object isn't reflected into the shadows
-        Transform pCharacterTransfom = transform.parent;
-        Vector3 tLoc = pCharacterTransfom.worldToLocalMatrix * m_pRootBone.position;
-        Vector3 tLoc0 = pCharacterTransfom.worldToLocalMatrix * m_pLeftFootBone.position;
-        Vector3 tLoc1 = pCharacterTransfom.worldToLocalMatrix * m_pRightFootBone.position;
+        Transform pCharacterTransform = transform.parent;
+        Vector3 tLoc = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
+        Vector3 tLoc0 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
+        Vector3 tLoc1 = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
 
         //main shadows
         Vector3 tShadowLocA = tLoc;
@@ -110,8 +110,8 @@ public class RunnerShadow : MonoBehaviour
         tShadowLocC.y += m_fRightShadowOffset.y;
 
         //move them back into world space, so casts work
-        m_pMainShadow.position = pCharacterTransfom.localToWorldMatrix * tShadowLocA;
-        m_pLeftFootShadow.position = pCharacterTransfom.localToWorldMatrix * tShadowLocB;
-        m_pRightFootShadow.position = pCharacterTransfom.localToWorldMatrix * tShadowLocC;
+        m_pMainShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocA;
+        m_pLeftFootShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocB;
+        m_pRightFootShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocC;
     }
 }

@@ -27,11 +27,11 @@ public class Segment {
 		var nStepCount = Mathf.Ceil(Mathf.Min(Quaternion.Angle(qA, qB) / fMaxRotPerStep, fLength / 5f));
 		// The 1.01 numerator keeps the last in-loop t below 1, leaving the final piece to the
 		// explicit call after the loop.
-		var fTIncement = 1.01f / nStepCount;
+		var fTIncrement = 1.01f / nStepCount;
 		var vOld = p0;
 		var qOld = qA;
 		SubSegment subsegPrev = segPrev == null ? null : segPrev.lastSM;	//when building from scratch...segPrev == null
-		for(var fT = fTIncement; fT < 1f; fT += fTIncement){
+		for(var fT = fTIncrement; fT < 1f; fT += fTIncrement){
 			var vNew = AIUtils.Spline(fT, arrSpline);
 			var vNext = AIUtils.Spline(fT + 0.01f, arrSpline);
 			var qNew = Quaternion.Slerp(qA, qB, fT);

@@ -218,10 +218,10 @@ public class Tether {
  *EXTERN_REFS:
  *		MechBase->PathTracker->_PathTracker.IncLane()
  */
-	public float QuatizeToLaneX(float fX){
+	public float QuantizeToLaneX(float fX){
 		// Snaps x to the nearest multiple of the lane width. Example: width 2, x 2.9 gives 2.
 		return Mathf.Round(fX / (subSegment.laneWidth)) * (subSegment.laneWidth);
-	}//end Tether().QuanitzeToLaneX()
+	}//end Tether().QuantizeToLaneX()
 
 
 
