@@ -40,19 +40,19 @@ public class RunnerShadow : MonoBehaviour
 
         // Offsets are measured once in the character's local space, from root and foot bones to
         // their shadows, so Update can rebuild them each frame.
-        Vector3 tLoc = pCharacterTransform.worldToLocalMatrix * m_pMainShadow.position;
+        Vector3 tMainShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pMainShadow.position;
         // Shadow offset referenced from root bone, having issues when they are on different frames
-        Vector3 tLoc2 = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
+        Vector3 tRootLoc = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
 
-        Vector3 tLoc0 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootShadow.position;
-        Vector3 tLoc1 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
+        Vector3 tLeftShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pLeftFootShadow.position;
+        Vector3 tLeftFootLoc = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
 
-        Vector3 tLoc3 = pCharacterTransform.worldToLocalMatrix * m_pRightFootShadow.position;
-        Vector3 tLoc4 = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
+        Vector3 tRightShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pRightFootShadow.position;
+        Vector3 tRightFootLoc = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
 
-        m_fMainShadowOffset = tLoc - tLoc2;
-        m_fRightShadowOffset = tLoc3 - tLoc4;
-        m_fLeftShadowOffset = tLoc0 - tLoc1;
+        m_fMainShadowOffset = tMainShadowLoc - tRootLoc;
+        m_fRightShadowOffset = tRightShadowLoc - tRightFootLoc;
+        m_fLeftShadowOffset = tLeftShadowLoc - tLeftFootLoc;
 
         m_bIsReady = true;
     }
@@ -96,22 +96,18 @@ public class RunnerShadow : MonoBehaviour
 
         // Update transform locations into character's local space, so movement of the parent object isn't reflected into the shadows
         Transform pCharacterTransform = transform.parent;
-        Vector3 tLoc = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
-        Vector3 tLoc0 = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
-        Vector3 tLoc1 = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
-
         //main shadows
-        Vector3 tShadowLocA = tLoc;
-        Vector3 tShadowLocB = tLoc0;
-        Vector3 tShadowLocC = tLoc1;
+        Vector3 tMainShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pRootBone.position;
+        Vector3 tLeftShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pLeftFootBone.position;
+        Vector3 tRightShadowLoc = pCharacterTransform.worldToLocalMatrix * m_pRightFootBone.position;
         // Only the height offset is reapplied. X and Z follow the bones directly.
-        tShadowLocA.y += m_fMainShadowOffset.y;
-        tShadowLocB.y += m_fLeftShadowOffset.y;
-        tShadowLocC.y += m_fRightShadowOffset.y;
+        tMainShadowLoc.y += m_fMainShadowOffset.y;
+        tLeftShadowLoc.y += m_fLeftShadowOffset.y;
+        tRightShadowLoc.y += m_fRightShadowOffset.y;
 
         //move them back into world space, so casts work
-        m_pMainShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocA;
-        m_pLeftFootShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocB;
-        m_pRightFootShadow.position = pCharacterTransform.localToWorldMatrix * tShadowLocC;
+        m_pMainShadow.position = pCharacterTransform.localToWorldMatrix * tMainShadowLoc;
+        m_pLeftFootShadow.position = pCharacterTransform.localToWorldMatrix * tLeftShadowLoc;
+        m_pRightFootShadow.position = pCharacterTransform.localToWorldMatrix * tRightShadowLoc;
     }
 }
