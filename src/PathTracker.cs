@@ -348,9 +348,8 @@ public class PathTracker : MonoBehaviour {
 			return;
 
 		//move tether up here
-		var fExtendedLane = Lane();
 		// Lane is read from Pos before the move, so lane width follows last step's position.
-		tether.lane = fExtendedLane;
+		tether.lane = Lane();
 		tether.MoveTo(m_Position());
 
 		if(!tether.Valid)
@@ -421,8 +420,7 @@ public class PathTracker : MonoBehaviour {
 			var vDistance = LinearVel * fdt;
 			//move tether up here
 
-			var fExtendedLane = Lane();
-			tether.lane = fExtendedLane;
+			tether.lane = Lane();
 
 			// Tether only moves by the z step; x and y are summed in Pos.
 			tether.Move(vDistance.z);
@@ -679,8 +677,8 @@ public class PathTracker : MonoBehaviour {
 		}
 
 		//deallocate cache old and executed callbacks
-		foreach( var keyTones in keysToRemove)
-			list.Remove(keyTones);
+		foreach( var key in keysToRemove)
+			list.Remove(key);
 
 		//OPERATION: execute callbacks, in queued order
 		//note this allows recursive AddPathPointCallback() calls without loop issues

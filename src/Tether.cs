@@ -87,7 +87,7 @@ public class Tether {
  */
 	//Returns worldspace translattion between the ray and the tangentspace translation
 	public Vector3 TetherToWorld(Vector2 vOffsetXY){
-		return position + rotation * (Vector3)vOffsetXY;
+		return position + rotation * vOffsetXY;
 	}//end Tether().TetherToWorld()
 
 
@@ -113,7 +113,7 @@ public class Tether {
 		RaycastHit hitinfo;
 		// Ray runs one unit above to one unit below the lane point along the path's up axis; on a
 		// hit the point snaps to the environment surface.
-		if(Physics.Linecast(vWorld + vRayUp, vWorld - vRayUp, out hitinfo, (int)MechanicBase.GetSettings.m_EnvLayerMask))
+		if(Physics.Linecast(vWorld + vRayUp, vWorld - vRayUp, out hitinfo, MechanicBase.GetSettings.m_EnvLayerMask))
 			vWorld = hitinfo.point;
 
 		// The vertical offset is added after the snap, so it is measured from the ground hit.
