@@ -69,8 +69,8 @@ public class Receiver : MonoBehaviour {
         float fTimeX = AIUtils.CalcTime(fDist, m_PathTracker.LinearVel.x, m_PathTracker.LinearAccMaxX, m_PathTracker.LinearVelMaxX, fRight);
 
         // Time for the ball to cover the receiver's Z offset, e.g. 15 / 20 gives 0.75 s.
-        float fBallZ = m_PathTracker.RelBaseZ / fPassSpeed;
-        float fTimeZ = fBallZ - fTimeX - 0.30f;
+        float fBallTime = m_PathTracker.RelBaseZ / fPassSpeed;
+        float fTimeZ = fBallTime - fTimeX - 0.30f;
         if (fTimeZ < 0f) // too late to catch
         {
             return -1f;

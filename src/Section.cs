@@ -162,7 +162,7 @@ public class Section : MonoBehaviour
         }
     }
     
-    public void Init(bool bDestructable, Segment bPrev)
+    public void Init(bool bDestructable, Segment segPrev)
     {
         m_bDestructable = bDestructable;
         m_goEnvSection = m_EnvSection.gameObject;
@@ -189,7 +189,7 @@ public class Section : MonoBehaviour
         pm0 = m_goEnvSection.GetComponent<PathMarker>();
         // Tree must be built before distanceGreatest is read, since that is taken from
         // PathMarker's static state after the build.
-        PathMarker.BuildTree(bPrev, pm0, this);
+        PathMarker.BuildTree(segPrev, pm0, this);
         distanceGreatest = PathMarker.distanceGreatest;
 
         // Spawners run after the path exists, as they clamp spawns to distanceGreatest.
