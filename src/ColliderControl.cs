@@ -37,14 +37,14 @@ public class ColliderControl : MonoBehaviour
 
 	/// <summary>
 	/// Returns the position along our collider based on the ratio passed in.
-	/// 0 is guaranteed to be up.
+	/// 0 is guaranteed to be the lower end along vUp.
 	/// </summary>
 	/// <param name="vUp">Up vector</param>
-	/// <param name="fRatio">0 to 1, top to bottom</param>
+	/// <param name="fRatio">0 to 1, bottom to top</param>
 	/// <returns>Position along collider relative to fRatio</returns>
 	public Vector3 CalcPosRatio( Vector3 vUp, float fRatio )
 	{
-		// Picks which end counts as top so ratio 0 always lands on the end higher along vUp,
+		// Picks which end counts as the base so ratio 0 always lands on the end lower along vUp,
 		// whatever order the ends have.
 		float fT = Vector3.Dot( m_vEnd1, vUp ) <= Vector3.Dot( m_vEnd2, vUp ) ? fRatio : 1.0f - fRatio;
 		return m_vEnd1 + (m_vEnd2 - m_vEnd1) * fT;

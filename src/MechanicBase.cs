@@ -44,10 +44,10 @@ public class MechanicBase : MonoBehaviour
 	
     private State m_State;
 
+    const float m_fSectionLead = 10.0f;
     /// <summary>
     /// Score is awarded every m_fScoreDistance units along the path.
     /// </summary>
-    const float m_fSectionLead = 10.0f;
     const float m_fScoreDistance = 10.0f;
 	#endregion
 

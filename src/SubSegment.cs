@@ -70,7 +70,7 @@ public class SubSegment
 	
 	public float RatioToDistance( float fRatio )
 	{
-		// Example: distance0 10, length 4, ratio 0.5 gives 14.
+		// Example: distance0 10, length 4, ratio 0.5 gives 12.
 		return distance0 + length * fRatio;
 	}
 	
