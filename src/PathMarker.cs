@@ -44,11 +44,11 @@ public class PathMarker : MonoBehaviour {
 	}//end PathMarker.Awake()	//PUBLICS
 
 	public int CalcLanesEnabled(){
-		return	(m_L2 ? 1 : 0) |
-				(m_L1 ? 2 : 0) |
-				(m_C  ? 4 : 0) |
-				(m_R1 ? 8 : 0) |
-				(m_R2 ? 16 : 0) ;
+		return	(m_L2 ? (int)LaneFlags.L2 : 0) |
+				(m_L1 ? (int)LaneFlags.L1 : 0) |
+				(m_C  ? (int)LaneFlags.C : 0) |
+				(m_R1 ? (int)LaneFlags.R1 : 0) |
+				(m_R2 ? (int)LaneFlags.R2 : 0) ;
 	}
 
 	//Any reason to structure this as it is, instead of a function call
